@@ -384,7 +384,7 @@ public class GameGUI : MonoBehaviour
 
 					MainDialog = true;
 				}	
-				else{
+				else if(!MainDialog){
 					// The dialog is a square half the screen width, centred. For 1280x720 it is
 					// 640x640 at (320, 40).
 					Rect MainRect = new Rect(0.5F * w - (0.5F * w) * 0.5F, 0.5F * h - (0.5F * w) * 0.5F, 0.5F * w, 0.5F*w);

@@ -148,6 +148,14 @@ public class GameTests
 	}
 
 	[Fact]
+	public void AfterSkipMenuAndTryAgainWork()
+	{
+		Assert.EndsWith("Level 0 loaded\n", Play.Game(Play.Rest + "; " + Play.Skip + "; " + Play.Menu));
+		string tryAgain = Play.Game(Play.Rest + "; " + Play.Skip + "; " + Play.TryAgain);
+		Assert.Contains("Level 2 loaded", tryAgain);
+	}
+
+	[Fact]
 	public void ShowAdShowsOneOfSevenAndTheBannerShowsAndHides()
 	{
 		TextWriter console = Console.Out;
