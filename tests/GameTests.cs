@@ -6,12 +6,6 @@ using Xunit;
 
 public class GameTests
 {
-	// Each screen ends with the camera's line.
-	private static string[] Screens(string output)
-	{
-		return output.Split("camera at");
-	}
-
 	[Fact]
 	public void StartSetsUpAdsArtBikeAndCamera()
 	{
@@ -39,7 +33,7 @@ public class GameTests
 	[Fact]
 	public void BoostHeldDrainsABarAndReleaseClearsIt()
 	{
-		string[] screens = Screens(Play.Game("coin 4; touch 1100 550; screen; wait 2; screen; release; screen"));
+		string[] screens = Play.Screens(Play.Game("coin 4; touch 1100 550; screen; wait 2; screen; release; screen"));
 		Assert.Contains("texture BoostSelected", screens[0]);
 		Assert.Contains("label \"1x\"", screens[0]);
 		Assert.Contains("texture BoostDot1 ", screens[0]);
@@ -53,7 +47,7 @@ public class GameTests
 	public void BoostBarsFollowDollarsAndDrainPastSix()
 	{
 		string coins = "coin 3; coin 2; coin 3; screen" + string.Concat(new string[6].Select(_ => "; coin 4"));
-		string[] screens = Screens(Play.Game("touch 600 300; screen; release; " + coins + "; screen; touch 1100 550; wait 1.7; screen"));
+		string[] screens = Play.Screens(Play.Game("touch 600 300; screen; release; " + coins + "; screen; touch 1100 550; wait 1.7; screen"));
 		// A touch outside the panel does not boost.
 		Assert.Contains("texture Boost at", screens[0]);
 		// 3 and 2 dollars earn a bar and drop the dollar over; 3 more earn none.
@@ -70,7 +64,7 @@ public class GameTests
 	[Fact]
 	public void CoinPopupRisesAndFades()
 	{
-		string[] screens = Screens(Play.Game("coin 3; screen; wait 0.5; screen; wait 0.6; screen"));
+		string[] screens = Play.Screens(Play.Game("coin 3; screen; wait 0.5; screen; wait 0.6; screen"));
 		Assert.Contains("label \"+3$\" at 640,360", screens[0]);
 		Match risen = Regex.Match(screens[1], "label \"\\+3\\$\" at 640,(\\d+)");
 		Assert.InRange(int.Parse(risen.Groups[1].Value), 217, 359);
@@ -91,7 +85,7 @@ public class GameTests
 	[Fact]
 	public void CameraSwitchesViewsButNotAfterCrash()
 	{
-		string[] screens = Screens(Play.Game("tap 269 71; wait 0.1; screen; tap 269 71; wait 0.1; screen; crash; tap 269 71; wait 0.1; screen"));
+		string[] screens = Play.Screens(Play.Game("tap 269 71; wait 0.1; screen; tap 269 71; wait 0.1; screen; crash; tap 269 71; wait 0.1; screen"));
 		Assert.StartsWith(" (0.0, 3.5, 0.5) looking at (0.0, 0.0, 50.0)", screens[1]);
 		Assert.StartsWith(" (0.0, 5.0, -10.0) looking at (0.0, 0.0, 0.0)", screens[2]);
 		Assert.StartsWith(" (0.0, 5.0, -10.0) looking at (0.0, 0.0, 0.0)", screens[3]);
@@ -101,7 +95,7 @@ public class GameTests
 	[Fact]
 	public void PauseStopsTimeAndResumes()
 	{
-		string[] screens = Screens(Play.Game("coin 1; tap 1190 71; wait 2; screen; tap 707 254; wait 0.1; screen"));
+		string[] screens = Play.Screens(Play.Game("coin 1; tap 1190 71; wait 2; screen; tap 707 254; wait 0.1; screen"));
 		Assert.Contains("texture PauseDlgBg", screens[0]);
 		Assert.Contains("+1$", screens[0]);
 		Assert.DoesNotContain("button Pause", screens[0]);
@@ -123,11 +117,11 @@ public class GameTests
 	[Fact]
 	public void CrashShowsOneAdAndTheDialogAfterRestOrTenSeconds()
 	{
-		string[] screens = Screens(Play.Game("offline; speed 30; crash; ragdoll 0; wait 1.9; screen; wait 0.2; screen"));
+		string[] screens = Play.Screens(Play.Game("offline; speed 30; crash; ragdoll 0; wait 1.9; screen; wait 0.2; screen"));
 		Assert.Single(Regex.Matches(string.Join("", screens), Play.Ad));
 		Assert.DoesNotContain("GameOverBg", screens[0]);
 		Assert.Contains("texture GameOverBg", screens[1]);
-		screens = Screens(Play.Game("offline; speed 30; crash; wait 9.8; screen; wait 0.4; screen"));
+		screens = Play.Screens(Play.Game("offline; speed 30; crash; wait 9.8; screen; wait 0.4; screen"));
 		Assert.DoesNotContain("GameOverBg", screens[0]);
 		Assert.Contains("texture GameOverBg", screens[1]);
 	}
@@ -135,7 +129,7 @@ public class GameTests
 	[Fact]
 	public void ResultDialogKeepsTheBestAndRestartsOrLeaves()
 	{
-		string[] screens = Screens(Play.Game("offline; coin 3; coin 3; " + Play.Rest + "; screen; " + Play.TryAgain + "; coin 1; " + Play.Rest + "; screen; " + Play.Menu));
+		string[] screens = Play.Screens(Play.Game("offline; coin 3; coin 3; " + Play.Rest + "; screen; " + Play.TryAgain + "; coin 1; " + Play.Rest + "; screen; " + Play.Menu));
 		Assert.Contains("label \"6\" at 640,226", screens[0]);
 		Assert.Contains("label \"2\" at 698,283", screens[0]);
 		Assert.Contains("label \"2\" at 653,347", screens[0]);

@@ -39,7 +39,7 @@ public class LeaderboardTests : IDisposable
 	public void SignUpRegistersTheNameAndATakenNameRelabelsThePrompt()
 	{
 		string output = Play.Game(Play.Rest + "; screen; type Bob; " + Play.Submit + "; screen", port);
-		string[] screens = output.Split("camera at");
+		string[] screens = Play.Screens(output);
 		Assert.Contains("label \"Enter Your Name\"", screens[0]);
 		Assert.Contains("Request Completed!", screens[1]);
 		Assert.Contains("texture GameOverBg", screens[1]);
@@ -54,7 +54,7 @@ public class LeaderboardTests : IDisposable
 	{
 		string run = "; " + Play.Rest + "; screen; " + Play.TryAgain;
 		string output = Play.Game("coin 1" + run.Replace("screen", "type Ann; " + Play.Submit) + "; coin 1; coin 1" + run + run, port);
-		string[] screens = output.Split("camera at");
+		string[] screens = Play.Screens(output);
 		Assert.Single(Regex.Matches(output, "Sending Score"));
 		Assert.DoesNotContain("PopupNameBg", screens[0]);
 		Assert.Contains("label \"2\" at 627,450", screens[1]);

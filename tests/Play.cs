@@ -24,6 +24,14 @@ public static class Play
 	/// </summary>
 	public const string Ad = @"\[ad\] (LeadBolt|Chartboost|Airpush) (Show|show|Play|start)";
 
+	/// <summary>
+	/// The screens that the output prints, each ending with the camera's line, and what follows the last.
+	/// </summary>
+	public static string[] Screens(string output)
+	{
+		return output.Split("camera at");
+	}
+
 	public static int FreePort()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
