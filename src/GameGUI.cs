@@ -707,8 +707,8 @@ public class GameGUI : MonoBehaviour
 		Vector2 pivot = new Vector2 (99.5F, 99.5F); 
 		// The angle is speed*0.78-140 degrees. Speed 0 gives -140, 180 gives about 0 (straight
 		// up), and 359 gives about +140.
-		GUIUtility.RotateAroundPivot ((currentSpeed*0.78F) - 140, pivot);
 		Matrix4x4 tmp = GUI.matrix;
+		GUIUtility.RotateAroundPivot ((currentSpeed*0.78F) - 140, pivot);
 		GUI.DrawTexture (PositionRect, SpeedMeterNeedle);
 		GUI.matrix = tmp;
 		GUI.EndGroup ();
@@ -761,7 +761,7 @@ public class GameGUI : MonoBehaviour
 				
 				// The saved flag makes later runs skip the name prompt and submit scores straight
 				// away.
-				PlayerPrefs.SetString (GameControl.PLAYER_NAME_KEY, PlayerName);
+				PlayerPrefs.SetString (GameControl.PLAYER_NAME_KEY, PName);
 				PlayerPrefs.SetInt (GameControl.PLAYER_EXISTS_KEY, 1);
 				PlayerPrefs.Save ();
 				
@@ -838,6 +838,9 @@ public class GameGUI : MonoBehaviour
 			
 			// Only the first player and score elements are read, since the request asks for the
 			// top entry only.
+			// An empty leaderboard has no entry, and nothing is cached.
+			if (xml.GetElementsByTagName ("player").Count == 0)
+				yield break;
 			string PlayerName = xml.GetElementsByTagName ("player")[0].Attributes.GetNamedItem ("username").Value;
 			int hscore = int.Parse(xml.GetElementsByTagName ("score")[0].Attributes.GetNamedItem ("score").Value);
 			
