@@ -13,7 +13,7 @@ public class CameraSmoothFollow : MonoBehaviour
 
 	private GameObject target;
 
-	public new virtual void Start ()
+	public virtual void Start ()
 	{
 		target = GameObject.Find(GameControl.PlayerBike);
 	}
@@ -21,7 +21,7 @@ public class CameraSmoothFollow : MonoBehaviour
 	/// <summary>
 	/// The camera stands height above and distance behind the bike, looking at the point TransformPosZ ahead of it.
 	/// </summary>
-	public new virtual void LateUpdate ()
+	public virtual void LateUpdate ()
 	{
 		Vector3 bike = target.transform.position;
 		transform.position = bike + new Vector3(0, height, -distance);

@@ -103,7 +103,7 @@ public class GameGUI : MonoBehaviour
 	/// </summary>
 	public int timeCount = 0;
 
-	public new virtual void Start ()
+	public virtual void Start ()
 	{
 		AdsManager.GetInstance().InitiateAds();
 
@@ -189,7 +189,7 @@ public class GameGUI : MonoBehaviour
 		DollarRect3 = new LTRect(0.5F*w, 0.3F*h, 0.2F*w, 0.1F*w);
 	}
 	
-	public new virtual void Update()
+	public virtual void Update()
 	{
 		// This starts a new BikeCrashed coroutine on every frame while crashed. CrashTimeNoted
 		// keeps the crash time and the ad to the first pass.
@@ -223,7 +223,7 @@ public class GameGUI : MonoBehaviour
 
 	}
 
-	public new virtual void AddDollars (int dollars)
+	public virtual void AddDollars (int dollars)
 	{
 		GameControl.GetInstance ().AddScore ();
 		GameControl.GetInstance ().AddCoins (dollars);
@@ -265,7 +265,7 @@ public class GameGUI : MonoBehaviour
 		mainCamera.audio.PlayOneShot(PickCoinAudio);
 	}
 	
-	public new virtual IEnumerator BikeCrashed ()
+	public virtual IEnumerator BikeCrashed ()
 	{
 		if(!CrashTimeNoted)
 		{
@@ -308,7 +308,7 @@ public class GameGUI : MonoBehaviour
 	/// LeanTween calls this when the popup fade ends. DollarRect is never tweened, so copying it
 	/// puts the next popup back at the centre.
 	/// </summary>
-	public new virtual void DollarsAnimFinished ()
+	public virtual void DollarsAnimFinished ()
 	{
 		DollarRect2 = new LTRect(DollarRect.rect.x, DollarRect.rect.y, DollarRect.rect.width, DollarRect.rect.height);
 		DrawDollarsLabel = false;
@@ -327,7 +327,7 @@ public class GameGUI : MonoBehaviour
 			BonusDollars(50);
 	}
 	
-	public new virtual void BonusDollars (int dollars)
+	public virtual void BonusDollars (int dollars)
 	{
 		BonusShowed = true;
 		GameControl.GetInstance().AddCoins(dollars);
@@ -336,7 +336,7 @@ public class GameGUI : MonoBehaviour
 		ShowDollarsPopup = true;
 	}
 
-	public new virtual void OnGUI ()
+	public virtual void OnGUI ()
 	{
 		if (DrawDollarsLabel) {
 			MainGUI.fontSize = 60;
@@ -522,7 +522,7 @@ public class GameGUI : MonoBehaviour
 			ShowLoading ();
 	}
 
-	public new virtual void SaveCoins () 
+	public virtual void SaveCoins () 
 	{		
 		// This adds this run's coins to the stored total, so each call adds them again.
 		int myCoins = GameControl.coins + PlayerPrefs.GetInt (GameControl.COINS_KEY);
@@ -531,7 +531,7 @@ public class GameGUI : MonoBehaviour
 		PlayerPrefs.Save ();
 	}
 
-	public new virtual void SetHUD ()
+	public virtual void SetHUD ()
 	{
 		bool isBoosted = GameControl.isBoosted;
 
@@ -714,7 +714,7 @@ public class GameGUI : MonoBehaviour
 		GUI.EndGroup ();
 	}
 
-	public new virtual void ShowLoading ()
+	public virtual void ShowLoading ()
 	{
 		GUI.DrawTexture(new Rect(0, 0, w, h), LoadingTex);
 		MainGUI.fontSize = 76;
@@ -722,7 +722,7 @@ public class GameGUI : MonoBehaviour
 		GUI.Label (new Rect (0.5F * w - (0.3F * w) * 0.5F, 0.5F * h - (0.1F * w) * 0.5F, 0.3F * w, 0.1F*w), "Loading...", MainGUI);
 	}
 
-	public new virtual IEnumerator CreatePlayer (string PName)
+	public virtual IEnumerator CreatePlayer (string PName)
 	{
 		
 		string url = "https://api.scoreoid.com/v1/createPlayer";
@@ -771,7 +771,7 @@ public class GameGUI : MonoBehaviour
 			Debug.Log ("WWW Error: " + www.error);
 	}
 
-	public new virtual IEnumerator SendScore (string PName)
+	public virtual IEnumerator SendScore (string PName)
 	{
 		Debug.Log ("Sending Score");
 		string url = "https://api.scoreoid.com/v1/createScore";
@@ -793,7 +793,7 @@ public class GameGUI : MonoBehaviour
 			Debug.Log ("WWW Error: " + www.error);
 	}
 
-	public new virtual IEnumerator GetPlayer ()
+	public virtual IEnumerator GetPlayer ()
 	{
 		string url = "https://api.scoreoid.com/v1/getPlayer";
 
@@ -815,7 +815,7 @@ public class GameGUI : MonoBehaviour
 		
 	}
 
-	public new virtual IEnumerator GetBestScore ()
+	public virtual IEnumerator GetBestScore ()
 	{
 		string url = "https://api.scoreoid.com/v1/getTopPlayers";
 
@@ -861,6 +861,4 @@ public class GameGUI : MonoBehaviour
 		else
 			return false;
 	}
-
-	public new virtual void Main() {}
 }
