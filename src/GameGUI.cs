@@ -120,40 +120,40 @@ public class GameGUI : MonoBehaviour
 		SpeedMeterBackground = SpeedMeter;
 		NearMissBgTex = Resources.Load("NearMiss") as Texture;
 		
-		PauseBtnStyle.normal.background = Resources.Load("Pause") as Texture as Texture2D;
-		PauseBtnStyle.hover.background = Resources.Load("PauseSelected") as Texture as Texture2D;
-		PauseBtnStyle.active.background = Resources.Load("PauseSelected") as Texture as Texture2D;
+		PauseBtnStyle.normal.background = Resources.Load("Pause") as Texture2D;
+		PauseBtnStyle.hover.background = Resources.Load("PauseSelected") as Texture2D;
+		PauseBtnStyle.active.background = Resources.Load("PauseSelected") as Texture2D;
 		
-		CameraBtnStyle.normal.background = Resources.Load("Camera") as Texture as Texture2D;
-		CameraBtnStyle.hover.background = Resources.Load("CameraSelected") as Texture as Texture2D;
-		CameraBtnStyle.active.background = Resources.Load("CameraSelected") as Texture as Texture2D;
+		CameraBtnStyle.normal.background = Resources.Load("Camera") as Texture2D;
+		CameraBtnStyle.hover.background = Resources.Load("CameraSelected") as Texture2D;
+		CameraBtnStyle.active.background = Resources.Load("CameraSelected") as Texture2D;
 
 		LoadingTex = Resources.Load("LoadingBg") as Texture;
 		PauseDlgTex = Resources.Load("PauseDlgBg") as Texture;
 		GameOverDlgTex = Resources.Load("GameOverBg") as Texture;
 		NameDlgTex = Resources.Load("PopupNameBg") as Texture;
 		
-		ResumeBtnStyle.normal.background = Resources.Load("ResumeOff") as Texture as Texture2D;
-		ResumeBtnStyle.hover.background = Resources.Load("ResumeOn") as Texture as Texture2D;
-		ResumeBtnStyle.active.background = Resources.Load("ResumeOn") as Texture as Texture2D;
+		ResumeBtnStyle.normal.background = Resources.Load("ResumeOff") as Texture2D;
+		ResumeBtnStyle.hover.background = Resources.Load("ResumeOn") as Texture2D;
+		ResumeBtnStyle.active.background = Resources.Load("ResumeOn") as Texture2D;
 		
-		MenuBtnStyle.normal.background = Resources.Load("MenuOff") as Texture as Texture2D;
-		MenuBtnStyle.hover.background = Resources.Load("MenuOn") as Texture as Texture2D;
-		MenuBtnStyle.active.background = Resources.Load("MenuOn") as Texture as Texture2D;
+		MenuBtnStyle.normal.background = Resources.Load("MenuOff") as Texture2D;
+		MenuBtnStyle.hover.background = Resources.Load("MenuOn") as Texture2D;
+		MenuBtnStyle.active.background = Resources.Load("MenuOn") as Texture2D;
 		
-		RestartBtnStyle.normal.background = Resources.Load("RestartOff") as Texture as Texture2D;
-		RestartBtnStyle.hover.background = Resources.Load("RestartOn") as Texture as Texture2D;
-		RestartBtnStyle.active.background = Resources.Load("RestartOn") as Texture as Texture2D;
+		RestartBtnStyle.normal.background = Resources.Load("RestartOff") as Texture2D;
+		RestartBtnStyle.hover.background = Resources.Load("RestartOn") as Texture2D;
+		RestartBtnStyle.active.background = Resources.Load("RestartOn") as Texture2D;
 		
-		SubmitBtnStyle.normal.background = Resources.Load("SubmitOff") as Texture as Texture2D;
-		SubmitBtnStyle.hover.background = Resources.Load("SubmitOn") as Texture as Texture2D;
-		SubmitBtnStyle.active.background = Resources.Load("SubmitOn") as Texture as Texture2D;
+		SubmitBtnStyle.normal.background = Resources.Load("SubmitOff") as Texture2D;
+		SubmitBtnStyle.hover.background = Resources.Load("SubmitOn") as Texture2D;
+		SubmitBtnStyle.active.background = Resources.Load("SubmitOn") as Texture2D;
 		
-		SkipBtnStyle.normal.background = Resources.Load("SkipOff") as Texture as Texture2D;
-		SkipBtnStyle.hover.background = Resources.Load("SkipOn") as Texture as Texture2D;
-		SkipBtnStyle.active.background = Resources.Load("SkipOn") as Texture as Texture2D;
+		SkipBtnStyle.normal.background = Resources.Load("SkipOff") as Texture2D;
+		SkipBtnStyle.hover.background = Resources.Load("SkipOn") as Texture2D;
+		SkipBtnStyle.active.background = Resources.Load("SkipOn") as Texture2D;
 
-		NameTfStyle.normal.background = Resources.Load("TextBg") as Texture as Texture2D;
+		NameTfStyle.normal.background = Resources.Load("TextBg") as Texture2D;
 		
 		// Square boost area 0.25w wide, inset 0.01w from the right and bottom edges. For w=1280 it
 		// is 320x320 at x=947.2, y=h-332.8. Its child rects are relative to the group and scaled
