@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Xml;
 using UnityEngine;
-using Boo.Lang;
 
 [Serializable]
 public class GameGUI : MonoBehaviour
