@@ -64,7 +64,6 @@ public class GameGUI : MonoBehaviour
 	
 	private Texture SpeedMeterNeedle;
 	private Texture SpeedMeterBackground;
-	private Texture SpeedMeter;
 	private Texture NearMissBgTex;
 
 	private Rect BoostLabelRect;
@@ -115,8 +114,7 @@ public class GameGUI : MonoBehaviour
 		StartCoroutine(GetBestScore());
 
 		SpeedMeterNeedle = Resources.Load("Needle") as Texture;
-		SpeedMeter = Resources.Load("SpeedMeter") as Texture;
-		SpeedMeterBackground = SpeedMeter;
+		SpeedMeterBackground = Resources.Load("SpeedMeter") as Texture;
 		NearMissBgTex = Resources.Load("NearMiss") as Texture;
 		
 		PauseBtnStyle.normal.background = Resources.Load("Pause") as Texture2D;
@@ -159,7 +157,6 @@ public class GameGUI : MonoBehaviour
 		// by width only.
 		BoostHudRect = new Rect(w-0.26F*w, h-0.26F*w, 0.25F*w, 0.25F*w);
 		int width = (int)BoostHudRect.width;
-		int height = (int)BoostHudRect.height;
 
 		BoostLabelRect = new Rect(0.4F*width, 0.7F*width, 0.5F*width, 0.2F*width);
 		BoostBtnRect = new Rect(0.4F*width, 0.30F*width, 0.5F*width, 0.69F*width);
@@ -201,7 +198,6 @@ public class GameGUI : MonoBehaviour
 		currentSpeed = (int)(target.rigidbody.velocity.magnitude);
 
 		Touch[] touches = Input.touches;
-		int i = 0;
 
 		// A touch held inside the boost area turns boost on. A touch ending or being cancelled
 		// anywhere turns it off again.
@@ -351,9 +347,8 @@ public class GameGUI : MonoBehaviour
 		}
 
 		// Everything drawn after the popup is forced to full opacity.
-		float alpha = 1.0F;
 		Color textColor = GUI.color;
-		textColor.a = alpha;
+		textColor.a = 1.0F;
 		GUI.color = textColor;
 			
 		if (ShowDialog) {
@@ -403,7 +398,6 @@ public class GameGUI : MonoBehaviour
 					bool SubmitClicked = GUI.Button (new Rect (0.5F * gw, 0.70F * gh, 0.38F * gw, 0.156F * gw),string.Empty, SubmitBtnStyle);
 					if (SubmitClicked) {
 						mainCamera.audio.PlayOneShot(ClickAudio);
-						SubmitClicked = false;
 						StartCoroutine (CreatePlayer (PlayerName));
 					}
 					bool SkipClicked = GUI.Button (new Rect (0.1F * gw, 0.70F * gh, 0.38F * gw, 0.156F * gw),string.Empty, SkipBtnStyle);
@@ -537,7 +531,7 @@ public class GameGUI : MonoBehaviour
 		MainGUI.fontSize = 25;
 		Rect PickableHudRect = new Rect(0.01F*w, 0.01F*h, 0.15F*w, 0.15F*w);
 
-		GUI.BeginGroup(new Rect(0.01F*w, 0.01F*h, 0.15F*w, 0.15F*w));
+		GUI.BeginGroup(PickableHudRect);
 		float width = PickableHudRect.width;
 		GUI.DrawTexture(new Rect(0, 0, width, width), NearMissBgTex);
 
@@ -629,8 +623,7 @@ public class GameGUI : MonoBehaviour
 			GUI.DrawTexture (BoostBtnRect, BoostBtnTex);
 			
 		// Values outside 0..6 would draw no dots.
-		int No = BoostBars;
-		if(No == 0)
+		if(BoostBars == 0)
 		{
 			GUI.DrawTexture (BoostDot1Rect, BoostDotTex);
 			GUI.DrawTexture (BoostDot2Rect, BoostDotTex);
@@ -639,7 +632,7 @@ public class GameGUI : MonoBehaviour
 			GUI.DrawTexture (BoostDot5Rect, BoostDotTex);
 			GUI.DrawTexture (BoostDot6Rect, BoostDotTex);
 		}
-		else if(No == 1)
+		else if(BoostBars == 1)
 		{
 			GUI.DrawTexture (BoostDot1Rect, BoostDot1Tex);
 			GUI.DrawTexture (BoostDot2Rect, BoostDotTex);
@@ -648,7 +641,7 @@ public class GameGUI : MonoBehaviour
 			GUI.DrawTexture (BoostDot5Rect, BoostDotTex);
 			GUI.DrawTexture (BoostDot6Rect, BoostDotTex);
 		}
-		else if(No == 2)
+		else if(BoostBars == 2)
 		{
 			GUI.DrawTexture (BoostDot1Rect, BoostDot1Tex);
 			GUI.DrawTexture (BoostDot2Rect, BoostDot2Tex);
@@ -657,7 +650,7 @@ public class GameGUI : MonoBehaviour
 			GUI.DrawTexture (BoostDot5Rect, BoostDotTex);
 			GUI.DrawTexture (BoostDot6Rect, BoostDotTex);
 		}
-		else if(No == 3)
+		else if(BoostBars == 3)
 		{
 			GUI.DrawTexture (BoostDot1Rect, BoostDot1Tex);
 			GUI.DrawTexture (BoostDot2Rect, BoostDot2Tex);
@@ -666,7 +659,7 @@ public class GameGUI : MonoBehaviour
 			GUI.DrawTexture (BoostDot5Rect, BoostDotTex);
 			GUI.DrawTexture (BoostDot6Rect, BoostDotTex);
 		}
-		else if(No == 4)
+		else if(BoostBars == 4)
 		{
 			GUI.DrawTexture (BoostDot1Rect, BoostDot1Tex);
 			GUI.DrawTexture (BoostDot2Rect, BoostDot2Tex);
@@ -675,7 +668,7 @@ public class GameGUI : MonoBehaviour
 			GUI.DrawTexture (BoostDot5Rect, BoostDotTex);
 			GUI.DrawTexture (BoostDot6Rect, BoostDotTex);
 		}
-		else if(No == 5)
+		else if(BoostBars == 5)
 		{
 			GUI.DrawTexture (BoostDot1Rect, BoostDot1Tex);
 			GUI.DrawTexture (BoostDot2Rect, BoostDot2Tex);
@@ -684,7 +677,7 @@ public class GameGUI : MonoBehaviour
 			GUI.DrawTexture (BoostDot5Rect, BoostDot5Tex);
 			GUI.DrawTexture (BoostDot6Rect, BoostDotTex);
 		}
-		else if(No == 6)
+		else if(BoostBars == 6)
 		{
 			GUI.DrawTexture (BoostDot1Rect, BoostDot1Tex);
 			GUI.DrawTexture (BoostDot2Rect, BoostDot2Tex);
@@ -854,7 +847,7 @@ public class GameGUI : MonoBehaviour
 	{
 		// This only checks that the device has a local address other than 0.0.0.0. The server is
 		// not contacted.
-		if (Network.player.ipAddress.ToString () != "0.0.0.0") {
+		if (Network.player.ipAddress != "0.0.0.0") {
 			return true;
 		}
 		else
