@@ -79,16 +79,16 @@ public class GameGUI : MonoBehaviour
 	
 	public GameObject mainCamera;
 	public CameraSmoothFollow cameraScript;
-	private float StartTime;
+	private float CrashTime;
 	private bool CrashTimeNoted = false;
 	private bool ShowDollarsPopup = false;
 	private bool DrawDollarsLabel = false;
 	private bool BonusShowed = false;
 	
 	private string DollarsToDisplay;
-	private LTRect DollarRect;
-	private LTRect DollarRect2;
-	private LTRect DollarRect3;
+	private LTRect DollarStartRect;
+	private LTRect DollarPopupRect;
+	private LTRect DollarEndRect;
 	
 	private string Scoreoid_GameID = "YOUR_SCOREOID_GAME_ID";
 	private string Scoreoid_API_Key = "YOUR_SCOREOID_API_KEY";
@@ -180,9 +180,9 @@ public class GameGUI : MonoBehaviour
 		mainCamera = GameObject.Find("Camera");
 		cameraScript = mainCamera.transform.GetComponent("CameraSmoothFollow") as CameraSmoothFollow;
 		
-		DollarRect = new LTRect(0.5F*w, 0.5F*h, 0.2F*w, 0.1F*w);
-		DollarRect2 = new LTRect(0.5F*w, 0.5F*h, 0.2F*w, 0.1F*w);
-		DollarRect3 = new LTRect(0.5F*w, 0.3F*h, 0.2F*w, 0.1F*w);
+		DollarStartRect = new LTRect(0.5F*w, 0.5F*h, 0.2F*w, 0.1F*w);
+		DollarPopupRect = new LTRect(0.5F*w, 0.5F*h, 0.2F*w, 0.1F*w);
+		DollarEndRect = new LTRect(0.5F*w, 0.3F*h, 0.2F*w, 0.1F*w);
 	}
 	
 	public virtual void Update()
@@ -264,7 +264,7 @@ public class GameGUI : MonoBehaviour
 	{
 		if(!CrashTimeNoted)
 		{
-			StartTime = Time.time;
+			CrashTime = Time.time;
 			CrashTimeNoted = true;
 			AdsManager.ShowAd();
 		}
@@ -291,7 +291,7 @@ public class GameGUI : MonoBehaviour
 			ShowDialog = true;
 			AudioListener.pause = true;
 		}
-		else if(Ragdoll.transform.rigidbody.velocity.magnitude >= 1 && (Time.time - StartTime) > 10)
+		else if(Ragdoll.transform.rigidbody.velocity.magnitude >= 1 && (Time.time - CrashTime) > 10)
 		{
 			Time.timeScale = 0;
 			ShowDialog = true;
@@ -300,12 +300,12 @@ public class GameGUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// LeanTween calls this when the popup fade ends. DollarRect is never tweened, so copying it
-	/// puts the next popup back at the centre.
+	/// LeanTween calls this when the popup fade ends. DollarStartRect is never tweened, so copying
+	/// it puts the next popup back at the centre.
 	/// </summary>
 	public virtual void DollarsAnimFinished ()
 	{
-		DollarRect2 = new LTRect(DollarRect.rect.x, DollarRect.rect.y, DollarRect.rect.width, DollarRect.rect.height);
+		DollarPopupRect = new LTRect(DollarStartRect.rect.x, DollarStartRect.rect.y, DollarStartRect.rect.width, DollarStartRect.rect.height);
 		DrawDollarsLabel = false;
 		
 		// A bonus is paid only at these exact scores. BonusDollars does not change the score, so
@@ -336,20 +336,20 @@ public class GameGUI : MonoBehaviour
 		if (DrawDollarsLabel) {
 			MainGUI.fontSize = 60;
 			MainGUI.normal.textColor = Color.white;
-			GUI.Label(DollarRect2.rect, DollarsToDisplay, MainGUI);
+			GUI.Label(DollarPopupRect.rect, DollarsToDisplay, MainGUI);
 			
 			// OnGUI can run several times per frame, so the tweens start only once per popup.
 			if (ShowDollarsPopup) {
-				LeanTween.move (DollarRect2, new Vector2 (DollarRect3.rect.x, DollarRect3.rect.y), 1.0F).setEase (LeanTweenType.easeOutQuad);
-				LeanTween.alpha (DollarRect2, 0, 1.0F).setOnComplete (DollarsAnimFinished);
+				LeanTween.move (DollarPopupRect, new Vector2 (DollarEndRect.rect.x, DollarEndRect.rect.y), 1.0F).setEase (LeanTweenType.easeOutQuad);
+				LeanTween.alpha (DollarPopupRect, 0, 1.0F).setOnComplete (DollarsAnimFinished);
 				ShowDollarsPopup = false;
 			}
 		}
 
 		// Everything drawn after the popup is forced to full opacity.
-		Color textColor = GUI.color;
-		textColor.a = 1.0F;
-		GUI.color = textColor;
+		Color guiColor = GUI.color;
+		guiColor.a = 1.0F;
+		GUI.color = guiColor;
 			
 		if (ShowDialog) {
 			ShowHUD = false;
@@ -417,10 +417,10 @@ public class GameGUI : MonoBehaviour
 
 				string CoinsText = "" + GameControl.coins;
 				string ScoreText = "" + score;
-				string BestPlayerBestScore = "" + (prevScored>score?prevScored:score);
+				string BestScoreText = "" + (prevScored>score?prevScored:score);
 				// This is the leaderboard's top score that GetBestScore cached, not the player's
 				// own best.
-				string PlayerBestScore = "" + PlayerPrefs.GetInt(GameControl.GAME_BESTSCORE_KEY);
+				string TopScoreText = "" + PlayerPrefs.GetInt(GameControl.GAME_BESTSCORE_KEY);
 				Rect MainRect = new Rect(0.5F * w - (0.5F * w) * 0.5F, 0.5F * h - (0.5F * w) * 0.5F, 0.5F * w, 0.5F*w);
 				
 				int gw = (int)MainRect.width;
@@ -435,8 +435,8 @@ public class GameGUI : MonoBehaviour
 
 				GUI.Label(new Rect(0.5F*gw, 0.29F*gh, 0.2F*gw, 0.1F*gw), CoinsText, MainGUI);
 				GUI.Label(new Rect(0.59F*gw, 0.38F*gh, 0.2F*gw, 0.1F*gw), ScoreText, MainGUI);
-				GUI.Label(new Rect(0.52F*gw, 0.48F*gh, 0.2F*gw, 0.1F*gw), BestPlayerBestScore, MainGUI);
-				GUI.Label(new Rect(0.48F*gw, 0.64F*gh, 0.2F*gw, 0.1F*gw), PlayerBestScore, MainGUI);
+				GUI.Label(new Rect(0.52F*gw, 0.48F*gh, 0.2F*gw, 0.1F*gw), BestScoreText, MainGUI);
+				GUI.Label(new Rect(0.48F*gw, 0.64F*gh, 0.2F*gw, 0.1F*gw), TopScoreText, MainGUI);
 				
 				bool MenuClicked = GUI.Button (new Rect (0.1F * gw, 0.75F * gh, 0.35F * gw, 0.14F * gw),string.Empty, MenuBtnStyle);
 				if (MenuClicked) {
@@ -833,10 +833,10 @@ public class GameGUI : MonoBehaviour
 			// An empty leaderboard has no entry, and nothing is cached.
 			if (xml.GetElementsByTagName ("player").Count == 0)
 				yield break;
-			string PlayerName = xml.GetElementsByTagName ("player")[0].Attributes.GetNamedItem ("username").Value;
+			string BestScoredPlayer = xml.GetElementsByTagName ("player")[0].Attributes.GetNamedItem ("username").Value;
 			int hscore = int.Parse(xml.GetElementsByTagName ("score")[0].Attributes.GetNamedItem ("score").Value);
 			
-			PlayerPrefs.SetString (GameControl.GAME_BESTSCORED_PLAYER_KEY, PlayerName);
+			PlayerPrefs.SetString (GameControl.GAME_BESTSCORED_PLAYER_KEY, BestScoredPlayer);
 			PlayerPrefs.SetInt (GameControl.GAME_BESTSCORE_KEY, hscore);
 			PlayerPrefs.Save();
 		} else
